@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GameOverScript : MonoBehaviour
+{
+	public void Restart()
+	{
+		// Reloads the Game scene; GameManager survives because of DontDestroyOnLoad.
+		Application.LoadLevel("Game");
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Intro animations destroy themselves by calling die, probably from the end of their clip.
+/// </summary>
+public class IntroBossScript : MonoBehaviour {
+ 
+	public void die (){
+		Destroy (this.gameObject);
+	}
+}

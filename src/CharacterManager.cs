@@ -150,20 +150,18 @@ public class CharacterManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Builds the carpet carousel the same way as the hero one. Here the baseline offset is
-	/// captured before the content is resized.
+	/// Builds the carpet carousel the same way as the hero one.
 	/// </summary>
 	void StartCarpet () {
 		RectTransform rsub = this.subC.GetComponent<RectTransform> ();
-		// Read before the size and position are set below. coordInizialeC is therefore the
-		// pre-resize position, unlike the hero path.
-		this.coordInizialeC = this.contentC.anchoredPosition.x;
-		rsub.anchoredPosition = new Vector2 (this.coordInizialeC*(-1), rsub.anchoredPosition.y);
 		
 		int totaleSkinC = this.gameManager.GetCarpetSkinArray().Length;
 		// Carpet slots reserve 124 units of width, but items are still spaced 100 apart below.
 		this.contentC.sizeDelta = new Vector2 (124*totaleSkinC, this.contentC.sizeDelta.y);
 		this.contentC.anchoredPosition = new Vector2 (((this.contentC.sizeDelta.x - 300) / 2), 0);
+		// Baseline taken after the size and position are set, as on the hero path.
+		this.coordInizialeC = this.contentC.anchoredPosition.x;
+		rsub.anchoredPosition = new Vector2 (this.coordInizialeC*(-1), rsub.anchoredPosition.y);
 		
 		this.skinsC = new GameObject[totaleSkinC];
 		for (int i = 0; i < totaleSkinC; i++) {

@@ -124,6 +124,18 @@ public class GameCenter{
 
     void LoadScoreFromGameCenter ()
     {
+        Social.LoadScores (androidLeaderboard, (UnityEngine.SocialPlatforms.IScore[] scores) => {
+            foreach (UnityEngine.SocialPlatforms.IScore s in scores) {
+                if (s.userID == Social.localUser.id)
+                    gameManager.UpdateBestScoreFromGC ((int)s.value, s.date);
+            }
+        });
+        Social.LoadScores (androidLeaderboardTotal, (UnityEngine.SocialPlatforms.IScore[] scores) => {
+            foreach (UnityEngine.SocialPlatforms.IScore s in scores) {
+                if (s.userID == Social.localUser.id)
+                    gameManager.UpdateTotalScoreFromGC ((int)s.value, s.date);
+            }
+        });
     }
 
     //GameCenter

@@ -146,16 +146,15 @@ public class GameEvents
             // The stored value is written with DateTime.Now.ToString(), so it parses back with the
             // same culture settings. A culture change between runs can make Parse throw.
             DateTime lastDay = DateTime.Parse(PlayerPrefs.GetString("last_consecutive_day"));
-            // Continues the streak only if now is no later than one day after lastDay but more
-            // than two days after it. The two bounds cannot both hold, so any match after the
-            // first resets the count to 1 and restamps the day. The else branch therefore runs
-            // every time.
-            if (lastDay.AddDays(1) >= DateTime.Now && lastDay.AddDays(2) < DateTime.Now)
+            // Within a day of lastDay nothing changes; one to two days after it the streak grows
+            // and the day is restamped; later the count restarts from 1.
+            if (lastDay.AddDays(1) <= DateTime.Now && lastDay.AddDays(2) > DateTime.Now)
             {
                 int val = IncrementKey("consecutive_daily_match");
                 CheckAchivements("consecutive_daily_match", val);
+                SetKey("last_consecutive_day", DateTime.Now.ToString());
             }
-            else
+            else if (lastDay.AddDays(2) <= DateTime.Now)
             {
                 SetKey("consecutive_daily_match", 1);
                 SetKey("last_consecutive_day", DateTime.Now.ToString());

@@ -312,5 +312,6 @@ public class OptionMenuManager : MonoBehaviour {
 
     public void EasterEgg() {
 		AkSoundEngine.PostEvent ("SitarEasterEgg", gameObject);
+		gameManager.events.TheCatIsOnTheTable ();
     }
 }

@@ -123,7 +123,7 @@ public class PunchOut : MonoBehaviour {
 
 	IEnumerator SplashBoss (Collider2D collider){
 		// A Disco boss with lives left is hit without waiting.
-		if (collider.gameObject.name == "Disco" && collider.gameObject.GetComponent<DiscoBoss>().life>1) {
+		if (collider.gameObject.name == "Disco(Clone)" && collider.gameObject.GetComponent<DiscoBoss>().life>1) {
 			playerAnimationDuration = 0;
 		}
 

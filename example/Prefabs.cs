@@ -46,7 +46,7 @@ public static partial class Host
 		return Add<CircleCollider2D> (go, c => { c.isTrigger = true; c.enabled = enabled; });
 	}
 
-	static Rigidbody2D Body (GameObject go, float mass = 1, bool kinematic = true, float drag = 0)
+	static Rigidbody2D Body (GameObject go, float mass = 0.5f, bool kinematic = true, float drag = 0)
 	{
 		return Add<Rigidbody2D> (go, b => { b.mass = mass; b.isKinematic = kinematic; b.drag = drag; });
 	}
@@ -225,13 +225,15 @@ public static partial class Host
 		GameObject shark = Boss ("Shark", null);
 		Anim (shark, "swim", ("hitted", "MordiSound", 0), ("die", "ScompariSound", 0), ("die", "Die", 0.3f));
 		Add<pasqualoMovement> (shark, s => s.life = 1);
-		GameObject pack = Boss ("Boss", "pasqualo");
+		GameObject pack = Make ("Boss", null, "boss");
+		Add<DeathCheck> (pack, d => { d.isBoss = true; d.enemyName = "pasqualo"; });
+		prefabs["Boss"] = pack;
 		Add<PasqualoManager> (pack, m => { m.shark = shark; m.introAnimation = Intro ("Pasqualo"); });
 
 		GameObject fire = Make ("fireBall", null, "enemy");
 		Trigger (fire, false);
 		Body (fire);
-		Anim (fire, "Fly", ("Fly", "active", 0.3f));
+		Anim (fire, "Fly", ("Fly", "active", 0.3f), ("die", "active", 0.1f));
 		Add<fireBall> (fire);
 		GameObject gaga = Boss ("Gaga", "gaga", false);
 		Anim (gaga, "idle", ("fireBall", "sound", 0), ("fireBall", "pallaDiFuoco", 0.2f), ("teleportoff", "teleportOffSound", 0),
@@ -260,8 +262,9 @@ public static partial class Host
 		GameObject go = Make (name, null, "enemy");
 		Trigger (go);
 		Body (go);
-		Anim (go, "fly", ("die", "Die", 1f));
+		Anim (go, "fly", ("die", "active", 0.1f), ("die", "Die", 2f));
 		Add<EnemyMovement> (go, m => { m.nome = "Fialetta"; m.velocita = 2; });
+		Add<fireBall> (go);
 		return go;
 	}
 

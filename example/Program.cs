@@ -91,7 +91,7 @@ public static partial class Host
 		Console.WriteLine ("No public method " + method + " on " + go.name);
 	}
 
-	/// <summary>A name, or a tag meaning the first object with it that does not touch the other already.</summary>
+	/// <summary>A name or a tag: of the objects with it whose collider is on and that do not touch the other already, the nearest, the first to arrive.</summary>
 	public static void Touch (string a, string b)
 	{
 		Collider2D first = Collider (a, null);
@@ -102,11 +102,9 @@ public static partial class Host
 
 	static Collider2D Collider (string nameOrTag, Collider2D other)
 	{
-		GameObject go = GameObject.Find (nameOrTag);
-		if (go != null)
-			return go.GetComponent<Collider2D> ();
-		return GameObject.FindGameObjectsWithTag (nameOrTag).Select (o => o.GetComponent<Collider2D> ())
-			.FirstOrDefault (c => c != null && c.enabled && (other == null || !Engine.InContact (c, other)));
+		return Engine.Objects ().Where (o => (o.name == nameOrTag || o.tag == nameOrTag) && o.activeInHierarchy).Select (o => o.GetComponent<Collider2D> ())
+			.Where (c => c != null && c.enabled && (other == null || !Engine.InContact (c, other)))
+			.OrderBy (c => other == null ? 0 : Vector3.Distance (c.transform.position, other.transform.position)).FirstOrDefault ();
 	}
 
 	static void Show ()

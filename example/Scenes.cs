@@ -125,6 +125,7 @@ public static partial class Host
 		GameObject tappeto = Make ("tappeto", null, "tappeto");
 		Add<CircleCollider2D> (tappeto, c => { c.isTrigger = true; c.radius = 1.5f; });
 		EnemyPool pool = Add<EnemyPool> (tappeto);
+		Add<RotateWithTouch> (tappeto, r => { r.tappeto = tappeto; r.faces = 8; r.turnSpeed = 10; });
 		GameObject carpet = Make ("Carpet", tappeto);
 		SpriteRenderer carpetSprite = Add<SpriteRenderer> (carpet);
 		Add<CarpetSkinContainer> (carpet, c => c.tappeto = carpetSprite);

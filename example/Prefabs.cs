@@ -213,13 +213,13 @@ public static partial class Host
 	{
 		GameObject forbicione = Boss ("Forbicione", "forbicione");
 		Anim (forbicione, "walk", ("hit", "sound", 0), ("teleportoff", "stop", 0), ("teleporton", "teleportOnSound", 0),
-			("die", "isDead", 0), ("die", "Die", 0.5f));
+			("die", "Die", 0.5f), ("die", "isDead", 0.5f));
 		Add<BossMovement> (forbicione, b => b.introAnimation = Intro ("Forbicione"));
 
 		GameObject ball = Make ("DiscoBall");
 		Anim (ball, "Down");
 		GameObject disco = Boss ("Disco", "discostu");
-		Anim (disco, "walk", ("hitted", "missSound", 0), ("hitted", "teleport", 0.6f), ("die", "deathSound", 0), ("die", "isDead", 0), ("die", "die", 0.6f));
+		Anim (disco, "walk", ("hitted", "missSound", 0), ("hitted", "teleport", 0.6f), ("die", "deathSound", 0), ("die", "die", 0.6f), ("die", "isDead", 0.6f));
 		Add<DiscoBoss> (disco, d => { d.introAnimation = Intro ("Disco"); d.discoBallPrefab = ball; });
 
 		GameObject shark = Boss ("Shark", null);
@@ -237,7 +237,7 @@ public static partial class Host
 		Add<fireBall> (fire);
 		GameObject gaga = Boss ("Gaga", "gaga", false);
 		Anim (gaga, "idle", ("fireBall", "sound", 0), ("fireBall", "pallaDiFuoco", 0.2f), ("teleportoff", "teleportOffSound", 0),
-			("teleporton", "teleportOnSound", 0), ("die", "deathSound", 0), ("die", "isDead", 0), ("die", "die", 0.5f));
+			("teleporton", "teleportOnSound", 0), ("die", "deathSound", 0), ("die", "die", 0.5f), ("die", "isDead", 0.5f));
 		Add<gaga_movement> (gaga, g => { g.introAnimation = Intro ("Gaga"); g.fireBall = fire; g.fireSpawn = gaga.transform; });
 
 		GameObject rotation = Make ("rotation");
@@ -246,7 +246,7 @@ public static partial class Host
 		GameObject red = Vial ("fialettaRossa");
 		GameObject scienziato = Boss ("Scienziato", "scienziato");
 		GameObject fireSpawn = Make ("FireSpawn", scienziato, null, 0, 0.5f);
-		Anim (scienziato, "idle", ("attack", "sound", 0), ("attack", "throwBoccietta", 0.3f), ("die", "deathSound", 0), ("die", "isDead", 0), ("die", "die", 0.5f));
+		Anim (scienziato, "idle", ("attack", "sound", 0), ("attack", "throwBoccietta", 0.3f), ("die", "deathSound", 0), ("die", "die", 0.5f), ("die", "isDead", 0.5f));
 		Add<ScienziatoBoss> (scienziato, s => {
 			s.introAnimation = Intro ("Scienziato");
 			s.rotation = rotation;

@@ -163,13 +163,15 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Plays states and triggers by name. Clips are art, so the host attaches to a trigger or state
-	/// the messages its clip sends (its animation events), with their time into the clip.
+	/// the messages its clip sends (its animation events), with their time into the clip; a trigger
+	/// does not restart its clip while that clip is still playing.
 	/// </summary>
 	public class Animator : Behaviour
 	{
 		public float speed = 1;
 		public string state = "";
 		public string defaultState;
+		double playingUntil;
 		List<(string key, string message, float delay)> events = new List<(string, string, float)> ();
 
 		public void AddEvent (string stateOrTrigger, string message, float delay = 0) { events.Add ((stateOrTrigger, message, delay)); }
@@ -178,7 +180,7 @@ namespace UnityEngine
 
 		public void SetTrigger (string trigger)
 		{
-			if (enabled)
+			if (enabled && !(trigger == state && Time.timeAsDouble < playingUntil))
 				Enter (trigger);
 		}
 
@@ -194,8 +196,11 @@ namespace UnityEngine
 		{
 			state = key;
 			GameObject go = gameObject;
-			foreach (var e in events.Where (e => e.key == key))
+			playingUntil = Time.timeAsDouble;
+			foreach (var e in events.Where (e => e.key == key)) {
+				playingUntil = Math.Max (playingUntil, Time.timeAsDouble + e.delay);
 				Engine.Schedule (go, e.delay, () => go.SendMessage (e.message, SendMessageOptions.DontRequireReceiver));
+			}
 		}
 	}
 

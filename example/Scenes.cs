@@ -136,7 +136,16 @@ public static partial class Host
 		Ring ("Spawn_", 0, 11, 8);
 		Ring ("bossSpawn", 1, 3, 6);
 		Ring ("sharkSpawn", 1, 12, 7.5f);
-		Add<SpawnManager> (Make ("SpawnManager"), s => { s.levelForStage = 2; s.allPatterns = Array.ConvertAll (Resources.LoadAll ("patterns", typeof (PatternElement)), p => (PatternElement)p); });
+		GameObject spawner = Make ("SpawnManager");
+		Add<SpawnManager> (spawner, s => { s.levelForStage = 2; s.allPatterns = Array.ConvertAll (Resources.LoadAll ("patterns", typeof (PatternElement)), p => (PatternElement)p); });
+		PatternElement first = spawner.GetComponent<SpawnManager> ().allPatterns[0];
+		Add<Pattern> (spawner, p => {
+			p.EnemyTypes = first.EnemyTypes;
+			p.EnemyTypesOrder = first.EnemyTypesOrder;
+			p.rateIncrease = first.rateIncrease;
+			p.spawnPointOrder = first.spawnPointOrder;
+			p.randomPoint = first.randomPoint;
+		});
 
 		GameObject pausa = Make ("Pausa");
 		GameObject score = Make ("Score");

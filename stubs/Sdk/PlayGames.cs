@@ -26,11 +26,8 @@ namespace GooglePlayGames
 		class LocalUser : ILocalUser
 		{
 			public string id { get { return "local-player"; } }
-			public bool authenticated { get; private set; }
-
 			public void Authenticate (Action<bool> callback)
 			{
-				authenticated = true;
 				Debug.Log ("Games service: signed in as " + id);
 				callback (true);
 			}

@@ -63,8 +63,6 @@ namespace UnityEngine
 			return Engine.Clone (go, position, rotation);
 		}
 
-		public static T Instantiate<T> (T original) where T : Object { return (T)Instantiate ((Object)original); }
-
 		public static T FindObjectOfType<T> () where T : Object
 		{
 			foreach (GameObject go in Engine.Live ())
@@ -84,8 +82,6 @@ namespace UnityEngine
 		internal bool isPrefab;
 		internal bool kept;
 		public string tag = "Untagged";
-
-		public GameObject () : this ("New Game Object") { }
 
 		/// <summary>With RectTransform among the types, the object gets a RectTransform as its transform.</summary>
 		public GameObject (string name, params Type[] types)
@@ -293,8 +289,6 @@ namespace UnityEngine
 		public Transform parent { get { return parentValue; } set { SetParent (value, true); } }
 
 		public Transform root { get { return parentValue == null ? this : parentValue.root; } }
-
-		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild (int index) { return children[index]; }
 

@@ -26,7 +26,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Space, LeftArrow, RightArrow, UpArrow, DownArrow, Escape, Return }
+	public enum KeyCode { None, Space, LeftArrow, RightArrow }
 
 	public static class Input
 	{
@@ -246,7 +246,6 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public Collider2D collider { get; private set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
 
 		internal Collision2D (Collider2D other) { collider = other; }
 	}

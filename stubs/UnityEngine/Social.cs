@@ -25,7 +25,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser
 	{
 		string id { get; }
-		bool authenticated { get; }
 		void Authenticate (Action<bool> callback);
 	}
 

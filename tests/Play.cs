@@ -18,10 +18,11 @@ static class Play
 
 	public static void Install (string prefsText = null, string gamesText = null)
 	{
-		string dir = Path.Combine (Path.GetTempPath (), "game-tests-" + Guid.NewGuid ().ToString ("N"));
-		Directory.CreateDirectory (dir);
+		string dir = Directory.CreateDirectory (Path.Combine (Path.GetTempPath (), "game-tests")).FullName;
 		prefs = Path.Combine (dir, "test.prefs");
 		games = Path.Combine (dir, "test.games");
+		File.Delete (prefs);
+		File.Delete (games);
 		if (prefsText != null)
 			File.WriteAllText (prefs, prefsText.Replace ("|", "\t"));
 		if (gamesText != null)

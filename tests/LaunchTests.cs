@@ -20,17 +20,6 @@ public class LaunchTests
 	}
 
 	[Fact]
-	public void SavedScoresUnlockAgainTheSkinsTheyReach ()
-	{
-		Install ("highscore|int|25\ntotalscore|int|60");
-		Launch ();
-		Assert.Equal (0, Pref ("skin_hulk_locked"));
-		Assert.Equal (1, Pref ("skin_hulk_justUnlocked"));
-		Assert.Equal (0, Pref ("carpet_flying_locked"));
-		Assert.Equal (1, Pref ("skin_hendrix_locked"));
-	}
-
-	[Fact]
 	public void ScenesFollowFromSplashToGameByTimeAndTap ()
 	{
 		Install ();

@@ -73,6 +73,7 @@ public class RulesTests
 		Install ("highscore|int|20\ntotalscore|int|20");
 		Launch ();
 		Assert.Equal (0, Pref ("skin_hulk_locked"));
+		Assert.Equal (1, Pref ("skin_hulk_justUnlocked"));
 		Assert.Equal (1, Pref ("carpet_persian_locked"));
 		Install ("highscore|int|5\ntotalscore|int|200");
 		Launch ();

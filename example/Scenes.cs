@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
@@ -24,10 +25,10 @@ public static partial class Host
 		Engine.afterFrame = SweepAfterDeath;
 	}
 
-	/// <summary>The trigger left at a death covers the screen: it touches every enemy there.</summary>
+	/// <summary>The trigger left at each death covers the screen: the newest touches every enemy there.</summary>
 	static void SweepAfterDeath ()
 	{
-		GameObject sweep = GameObject.Find ("DestroyEnemyAfterDie(Clone)");
+		GameObject sweep = Engine.Objects ().LastOrDefault (go => go.name == "DestroyEnemyAfterDie(Clone)" && go.activeInHierarchy);
 		if (sweep == null || sweep == lastSweep)
 			return;
 		lastSweep = sweep;
@@ -267,7 +268,8 @@ public static partial class Host
 		Label ("CharacterNameDietro", name);
 		GameObject tappetoHero = Make ("TappetoHero", menu);
 		Label ("TappetoHeroText", tappetoHero, "Carpet");
-		GameObject videoNumber = Make ("VideoNumber", menu);
+		GameObject tastoVideo = Make ("TastoVideo", menu);
+		GameObject videoNumber = Make ("VideoNumber", tastoVideo);
 		Label ("VideoNumberText", videoNumber);
 		Add<CharacterManager> (menu, c => {
 			c.characterName = name;
@@ -282,7 +284,7 @@ public static partial class Host
 			c.selezionaTextDietro = Make ("SelezionaTextDietro", menu);
 			c.scrittaSelect = Make ("ScrittaSelect", menu);
 			c.tastoPlay = Make ("TastoPlay", menu);
-			c.tastoVideo = Make ("TastoVideo", menu);
+			c.tastoVideo = tastoVideo;
 			c.videoNumber = videoNumber;
 			c.selezionaDavanti = Add<Image> (Make ("SelezionaDavanti", menu));
 			c.selezionaDietro = Add<Image> (Make ("SelezionaDietro", menu));

@@ -60,14 +60,14 @@ public class OptionMenuManager : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Pauses on app suspend only when a SpawnManager exists and is not already paused; resuming
-    /// the app never unpauses, so the player must tap resume.
+    /// Pauses on app suspend only when a SpawnManager exists and is not paused, and the game is not
+    /// already paused by the player; resuming the app never unpauses, so the player must tap resume.
     /// </summary>
     void OnApplicationPause (bool paused) {
 		if (paused) {
 			SpawnManager spawner=GameObject.FindObjectOfType<SpawnManager> ();
 			if (spawner != null) {
-				if (!spawner.paused) {
+				if (!spawner.paused && !inPausa) {
 					PauseGame ();
 				}
 			}

@@ -29,7 +29,6 @@ public class BossTests
 				Do ("wait 0.6");
 				Do ("touch Scienziato(Clone) fialettaRossa(Clone)");
 			}
-			System.IO.File.WriteAllText ("/tmp/boss.log", boss + "\n" + Out);
 			PunchUntil (() => Bosses () == boss + 1);
 			Do ("wait 1");
 			Assert.Equal (multiples[boss], Manager.GetCurrentScore () - before);

@@ -98,7 +98,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void ABiscuitContinueRespawnsSpendsAndKicksTheEnemies ()
+	public void ABiscuitContinueRespawnsSpendsAndKicksTheEnemiesAndTheNextDeathClearsThem ()
 	{
 		Match ();
 		Do ("wait 2");
@@ -117,6 +117,11 @@ public class MatchTests
 		Assert.Equal ("Invisible", State ("PannelloSaveMe"));
 		Do ("wait 1.5");
 		Assert.False (Get<SpawnManager> ("SpawnManager").paused);
+		Do ("wait 5");
+		Assert.NotEmpty (GameObject.FindGameObjectsWithTag ("enemy"));
+		Do ("touch Horns enemy");
+		Do ("wait 2");
+		Assert.Empty (GameObject.FindGameObjectsWithTag ("enemy"));
 	}
 
 	[Fact]

@@ -45,6 +45,7 @@ public class MenuTests
 		Do ("wait 0.1");
 		Assert.Equal (0, Pref ("skin_clown_locked"));
 		Assert.Equal ("", Text ("Locked"));
+		Assert.Null (Find ("VideoNumberText"));
 		Do ("click MenuPanel Seleziona");
 		Assert.Equal (3, Pref ("playerskin"));
 	}
@@ -102,6 +103,9 @@ public class MenuTests
 		Do ("resume");
 		Assert.Equal (0, Time.timeScale);
 		Assert.Contains ("Sound: pause", Out);
+		Do ("pause");
+		Do ("resume");
+		Assert.Equal (0, Time.timeScale);
 	}
 
 	[Fact]

@@ -35,18 +35,17 @@ public class BackgroundManager : MonoBehaviour
 		// The old background stays up for a second under the new one, so there is no blank frame
 		// while swapping.
 		previousBackground = currentBackground;
-		StartCoroutine(destroyPrevious());
+		StartCoroutine(destroyPrevious(previousBackground));
 		currentBackground = Instantiate (backgrounds[index], Vector3.zero, Quaternion.identity) as GameObject;
 		currentBackground.transform.parent = gameObject.transform;
 	}
 
 	/// <summary>
-	/// Only the latest previousBackground is kept, so two calls within one second leave the earlier
-	/// old background alive.
+	/// Each call destroys the background it was handed, so two calls within one second destroy both.
 	/// </summary>
-	IEnumerator destroyPrevious () 
+	IEnumerator destroyPrevious (GameObject previous) 
 	{
 		yield return new WaitForSeconds (1f);
-		Destroy (previousBackground);
+		Destroy (previous);
 	}
 }

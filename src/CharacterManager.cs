@@ -309,9 +309,8 @@ public class CharacterManager : MonoBehaviour {
 				this.updateSkin = false;
 				this.oldCoord = actualCoord;
 
-				// Not clamped. Dragging past either end gives an index outside skinsP and throws
-				// below.
-				this.i = Mathf.RoundToInt ((this.contentP.anchoredPosition.x - this.coordInizialeP) / 100) * -1;
+				// Clamped, so dragging past either end keeps the first or last skin.
+				this.i = Mathf.Clamp (Mathf.RoundToInt ((this.contentP.anchoredPosition.x - this.coordInizialeP) / 100) * -1, 0, this.skinsP.Length - 1);
 
 				if (this.scrollSound) {
 					AkSoundEngine.PostEvent ("Scroll", this.gameObject);
@@ -417,7 +416,7 @@ public class CharacterManager : MonoBehaviour {
 				this.updateSkin = false;
 				this.oldCoord = actualCoord;
 				
-				this.k = Mathf.RoundToInt ((this.contentC.anchoredPosition.x - this.coordInizialeC) / 100) * -1;
+				this.k = Mathf.Clamp (Mathf.RoundToInt ((this.contentC.anchoredPosition.x - this.coordInizialeC) / 100) * -1, 0, this.skinsC.Length - 1);
 				
 				AkSoundEngine.PostEvent ("Scroll", this.gameObject);
 				

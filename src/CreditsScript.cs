@@ -4,8 +4,7 @@ public class CreditsScript : MonoBehaviour {
 
 	public GameObject crediti;
 	/// <summary>
-	/// Static, so the credits state survives scene reloads and is shared across all instances.
-	/// Start hides the credits without resetting it.
+	/// Static, so it is shared across all instances. Start hides the credits and resets it.
 	/// </summary>
 	public static bool faiVedere = false;
 	public GameObject scorePanel;
@@ -15,6 +14,7 @@ public class CreditsScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		crediti.SetActive (false);
+		faiVedere = false;
 	}
 	
 	public void faiVedereCrediti () {

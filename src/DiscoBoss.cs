@@ -118,7 +118,10 @@ public class DiscoBoss : MonoBehaviour
 	{
 		gameManager.ScoreNewPoint (5*gameManager.GetGameRun ());
 		GameObject.Find ("lights").GetComponent<Animator> ().SetTrigger ("die");
-		discoBall.GetComponent<Animator> ().SetTrigger ("die");
+		// The ball comes only with the intro animation.
+		if (discoBall != null) {
+			discoBall.GetComponent<Animator> ().SetTrigger ("die");
+		}
 		Destroy (this.gameObject);
 	}
 

@@ -64,7 +64,11 @@ public class GameCenter{
         if (!isAutenticated) {
             return;
         }
+		#if UNITY_IOS
+        Social.ReportScore (score, iOSLeaderboard, HighScoreCheck);
+        #elif UNITY_ANDROID
         Social.ReportScore (score, androidLeaderboard, HighScoreCheck);
+        #endif
     }
 
     public void reportTotalScore (long score)
@@ -72,7 +76,11 @@ public class GameCenter{
         if (!isAutenticated) {
             return;
         }
+		#if UNITY_IOS
+        Social.ReportScore (score, iOSLeaderboardTotal, HighScoreCheck);
+        #elif UNITY_ANDROID
         Social.ReportScore (score, androidLeaderboardTotal, HighScoreCheck);
+        #endif
     }
 
     public void loadAchievements ()
@@ -124,13 +132,18 @@ public class GameCenter{
 
     void LoadScoreFromGameCenter ()
     {
-        Social.LoadScores (androidLeaderboard, (UnityEngine.SocialPlatforms.IScore[] scores) => {
+		#if UNITY_IOS
+        string best = iOSLeaderboard, total = iOSLeaderboardTotal;
+        #else
+        string best = androidLeaderboard, total = androidLeaderboardTotal;
+        #endif
+        Social.LoadScores (best, (UnityEngine.SocialPlatforms.IScore[] scores) => {
             foreach (UnityEngine.SocialPlatforms.IScore s in scores) {
                 if (s.userID == Social.localUser.id)
                     gameManager.UpdateBestScoreFromGC ((int)s.value, s.date);
             }
         });
-        Social.LoadScores (androidLeaderboardTotal, (UnityEngine.SocialPlatforms.IScore[] scores) => {
+        Social.LoadScores (total, (UnityEngine.SocialPlatforms.IScore[] scores) => {
             foreach (UnityEngine.SocialPlatforms.IScore s in scores) {
                 if (s.userID == Social.localUser.id)
                     gameManager.UpdateTotalScoreFromGC ((int)s.value, s.date);

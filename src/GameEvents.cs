@@ -141,6 +141,7 @@ public class GameEvents
         int totCount = IncrementKey(key);
         //reset boss counter
         SetKey("consecutive_boss_fight", 0);
+        SetKey("consecutive_boss_fight_with_skin_" + gameManager.GetCurrentPlayerSkinElement().id.ToLower(), 0);
         if (PlayerPrefs.HasKey("last_consecutive_day"))
         {
             // The stored value is written with DateTime.Now.ToString(), so it parses back with the

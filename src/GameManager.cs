@@ -419,7 +419,7 @@ public class GameManager : MonoBehaviour
 			GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Roulette:notification:ask");
 
 		 	// The reminder is scheduled right away, before the player answers; a YES schedules it
-		 	// again and replaces it.
+		 	// again and replaces it, a NO cancels it.
 		 	AndroidDialog d = AndroidDialog.Create("Roulette reminder!", "Hey dude, do you want a reminder for the daily spin?");
 			d.OnComplete += OnDialog_AskToScheduleRouletteNotificationANDROID;
 
@@ -448,6 +448,8 @@ public class GameManager : MonoBehaviour
 			break;
 
 		case AndroidDialogResult.NO:
+			SA_Singleton<AndroidNotificationManager>.instance.CancelLocalNotification( PlayerPrefs.GetInt("id_notification_roulette"), true );
+			PlayerPrefs.DeleteKey("id_notification_roulette");
 			GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Roulette:notification:declined");
 			break;
 		}

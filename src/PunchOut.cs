@@ -116,7 +116,8 @@ public class PunchOut : MonoBehaviour {
 
 		// Resets speed and delay for the next hit; 0.3 s is the default wait.
 		yield return new WaitForSeconds(0.15f);
-		playerAnimator.speed = 1;
+		if (playerAnimator != null)
+			playerAnimator.speed = 1;
 		playerAnimationDuration=0.3f;
 
 	}
@@ -136,7 +137,8 @@ public class PunchOut : MonoBehaviour {
 		collider.gameObject.SendMessage ("hitted");
 
 		yield return new WaitForSeconds(0.15f);
-		playerAnimator.speed = 1;
+		if (playerAnimator != null)
+			playerAnimator.speed = 1;
 		playerAnimationDuration=0.3f;
 	}
 

@@ -359,7 +359,7 @@ public class RouletteScript : MonoBehaviour
 				premioImmagine.sprite = immagini[1];
 				gameManager.GainNewExtralife(2);
 				cosaHaiVinto.text = "Two new biscuits for you";
-				GameAnalytics.NewDesignEvent("Roulette:prize:1biscotto");
+				GameAnalytics.NewDesignEvent("Roulette:prize:2biscotti");
 
 			}
 			youWon.text = "DUDE, \nYOU WON!";

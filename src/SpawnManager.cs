@@ -359,6 +359,15 @@ public class SpawnManager : MonoBehaviour {
 				respawnBoss = true;
 				b = true;
 				paused = false;
+				// A resume within 1.7 s stopped destroyBoss above, so the boss is torn down here.
+				foreach (var boss in GameObject.FindGameObjectsWithTag("boss")) 
+				{
+					Destroy(boss);
+				}
+				foreach(var enemy in GameObject.FindGameObjectsWithTag("enemy"))
+				{
+					Destroy(enemy);
+				}
 				// Reloads the same pattern index without advancing the background, and restarts
 				// the loop because b is true.
 				loadPattern(patternIndex, false);

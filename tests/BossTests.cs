@@ -56,6 +56,30 @@ public class BossTests
 	}
 
 	[Fact]
+	public void AContinueBeforeTheTeardownReplaysTheBossAlone ()
+	{
+		Match ();
+		PunchUntil (() => Find ("Forbicione(Clone)") != null);
+		Do ("wait 3");
+		Do ("touch Horns boss");
+		Do ("wait 1.6");
+		Do ("click PannelloSaveMe BiscottoRestart");
+		Do ("wait 3");
+		Assert.Equal (1, Count ("Forbicione(Clone)"));
+	}
+
+	[Fact]
+	public void ADiscoBossWithoutItsIntroDiesAndScores ()
+	{
+		Match ();
+		DiscoBoss disco = ((GameObject)Object.Instantiate (Host.prefabs["Disco"], new Vector3 (0, 3, 0), Quaternion.identity)).GetComponent<DiscoBoss> ();
+		disco.introAnimation = null;
+		int before = Manager.GetCurrentScore ();
+		PunchUntil (() => Find ("Disco(Clone)") == null, 10);
+		Assert.Equal (5, Manager.GetCurrentScore () - before);
+	}
+
+	[Fact]
 	public void APunchedDiscoBossWithLivesLeftIsHitOnTheNextFrame ()
 	{
 		Match ();

@@ -71,6 +71,19 @@ public class WheelTests
 	}
 
 	[Fact]
+	public void AReminderDeclinedIsCancelled ()
+	{
+		Match ("total_match|int|4");
+		Do ("click Roulette StartRoulette");
+		Do ("wait 6");
+		Do ("click TutorialManager VaiAvanti");
+		int reminder = Pref ("id_notification_roulette");
+		Do ("dialog no");
+		Assert.Contains ("Notification " + reminder + " cancelled", Out);
+		Assert.False (PlayerPrefs.HasKey ("id_notification_roulette"));
+	}
+
+	[Fact]
 	public void TheWheelComesBackSixHoursAfterTheLastSpin ()
 	{
 		Match ("total_match|int|9\nroulette_lastspin|string|" + DateTime.Now.AddHours (-5));

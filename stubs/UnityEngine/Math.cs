@@ -165,6 +165,7 @@ namespace UnityEngine
 		public static float Abs (float f) { return Math.Abs (f); }
 		public static float Round (float f) { return (float)Math.Round (f, MidpointRounding.ToEven); }
 		public static int RoundToInt (float f) { return (int)Math.Round (f, MidpointRounding.ToEven); }
+		public static int Clamp (int value, int min, int max) { return value < min ? min : value > max ? max : value; }
 	}
 
 	public static class Random

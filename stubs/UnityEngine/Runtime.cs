@@ -72,6 +72,7 @@ namespace UnityEngine
 		public static void SetInt (string key, int value) { values[key] = value; }
 		public static void SetFloat (string key, float value) { values[key] = value; }
 		public static void SetString (string key, string value) { values[key] = value; }
+		public static void DeleteKey (string key) { values.Remove (key); }
 
 		public static void Save ()
 		{

@@ -138,7 +138,7 @@ public class GameEvents
     public void StartNewMatch()
     {
         string key = "total_match";
-        int totCount = IncrementKey(key);
+        IncrementKey(key);
         //reset boss counter
         SetKey("consecutive_boss_fight", 0);
         SetKey("consecutive_boss_fight_with_skin_" + gameManager.GetCurrentPlayerSkinElement().id.ToLower(), 0);
@@ -360,7 +360,7 @@ public class GameEvents
             return false;
         }
 
-        float percent = ((float)val / (float)objectives[key]);
+        float percent = (float)val / objectives[key];
         gameCenter.updateAchievement(objectivesAndroidKey[key], percent);
 
         // Exact equality, so the unlock fires only on the call where the count reaches the

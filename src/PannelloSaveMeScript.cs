@@ -93,7 +93,7 @@ public class PannelloSaveMeScript : MonoBehaviour {
 	/// </summary>
 	IEnumerator restartEnemies(){
 		yield return new WaitForSeconds (0f);
-		Player player=(Player)FindObjectOfType<Player>().GetComponent<Player>();	
+		Player player=FindObjectOfType<Player>().GetComponent<Player>();	
 
 		if (!boss) {
 			player.SuperPunch ();

@@ -67,8 +67,6 @@ public class TutorialManager : MonoBehaviour {
 
 		if(tutorial) {
 			
-			int b = enemyPool.enemiesInCarpet;
-
 			// primaPartita is static, so it survives scene reloads and turns false only once the
 			// tutorial finishes.
 			if(gameManager.GetBestScore()<=15 || primaPartita || faiVedereTutorial) {

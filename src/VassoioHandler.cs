@@ -30,7 +30,6 @@ public class VassoioHandler : MonoBehaviour {
 		manina2.SetActive(false);
 		manina3.SetActive(false);
 
-		int a = gameManager.GetBestScore ();
 		if(primaPartita) {
 			primaPartita = false;
 			primoCookie = true; 

@@ -321,7 +321,7 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
-	#region phase 2 services
+	#region services
 
 	#region tutorials
 	public bool TutorialCarpetUpgrade() {

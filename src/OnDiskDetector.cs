@@ -8,14 +8,14 @@ public class OnDiskDetector : MonoBehaviour
     /// <summary>
     /// Cleared on first diskTwo contact; afterwards diskOne contacts never reparent this object.
     /// </summary>
-    bool b = true;
+    bool followDiskOne = true;
 	void OnTriggerEnter2D(Collider2D collider) {
 
 
         if (collider.gameObject == diskTwo){
-            b = false;
+            followDiskOne = false;
             transform.parent = diskTwo.transform;
-		} else if (collider.gameObject == diskOne && b){
+		} else if (collider.gameObject == diskOne && followDiskOne){
             transform.parent = diskOne.transform;
         }
 

@@ -11,7 +11,7 @@ public class PasqualoManager : MonoBehaviour
     public GameObject introAnimation;
     int deadShark;
     public int cont;
-    private bool b = true;
+    private bool canSpawnAll = true;
     private GameManager gameManager;
 
     // Use this for initialization
@@ -61,10 +61,10 @@ public class PasqualoManager : MonoBehaviour
     void spawnAll()
     {
         // Calls are accepted at most once per second. wait() reopens the gate.
-        if (!b)
+        if (!canSpawnAll)
             return;
 
-        b = false;
+        canSpawnAll = false;
 
         // The first accepted call only builds the pack. Later calls release the next two sharks
         // from the front of the list.
@@ -103,7 +103,7 @@ public class PasqualoManager : MonoBehaviour
     IEnumerator wait()
     {
         yield return new WaitForSeconds(1f);
-        b = true;
+        canSpawnAll = true;
     }
 
     void oneDead()

@@ -30,7 +30,7 @@ public class SpawnManager : MonoBehaviour {
 	public DeathCheck ultimoEnemyDC;
 	Transform tSpawn;
 	bool itWasABoss = false;
-	bool b = true;
+	bool canStartPattern = true;
 	public bool paused = false;
 	bool respawnBoss = false;
 
@@ -148,11 +148,11 @@ public class SpawnManager : MonoBehaviour {
 		currentEnemyToSpawn = currentPattern.EnemyTypes [(int)currentPattern.EnemyTypesOrder[enemyToSpawnIndex].x];
 		currentEnemyGiriDaFare = (int)currentPattern.EnemyTypesOrder [enemyToSpawnIndex].y;
 
-		// b stops a second spawn loop from starting when loadPattern is called again while the
-		// loop is already running.
-		if (b) 
+		// canStartPattern stops a second spawn loop from starting when loadPattern is called again
+		// while the loop is already running.
+		if (canStartPattern) 
 		{
-			b = false;
+			canStartPattern = false;
 			StartCoroutine (startPattern ());
 		}
 	}
@@ -357,7 +357,7 @@ public class SpawnManager : MonoBehaviour {
 				itWasABoss = false;
 				ultimoEnemy = false;
 				respawnBoss = true;
-				b = true;
+				canStartPattern = true;
 				paused = false;
 				// A resume within 1.7 s stopped destroyBoss above, so the boss is torn down here.
 				foreach (var boss in GameObject.FindGameObjectsWithTag("boss")) 
@@ -369,7 +369,7 @@ public class SpawnManager : MonoBehaviour {
 					Destroy(enemy);
 				}
 				// Reloads the same pattern index without advancing the background, and restarts
-				// the loop because b is true.
+				// the loop because canStartPattern is true.
 				loadPattern(patternIndex, false);
 			} 
 			else 

@@ -93,14 +93,14 @@ public class TutorialManager : MonoBehaviour {
 	// UPDATE
 	void Update () {
 
-		int a=gameManager.GetCurrentScore();
-		int b = gameManager.GetBestScore();
+		int currentScore=gameManager.GetCurrentScore();
+		int bestScore = gameManager.GetBestScore();
 
-		int c = enemyPool.enemiesInCarpet;
+		int enemiesInCarpet = enemyPool.enemiesInCarpet;
 
 		// Runs once, on the first enemy in the carpet. Clearing faiVedere stops it repeating, and
 		// only left rotation is allowed until two left taps.
-		if (c >= 1 && faiVedere == true) {
+		if (enemiesInCarpet >= 1 && faiVedere == true) {
 			tapSX=false;
 			tapDX=false;
 			tastoPausa.SetActive(false);
@@ -118,11 +118,11 @@ public class TutorialManager : MonoBehaviour {
 
 		// Arrows fade at score 15 for players whose best is 15 or less, and at 5 for everyone
 		// else. Clearing freccette stops the fade from replaying each frame.
-		if (b <= 15 && a >= 15 && freccette == true) {
+		if (bestScore <= 15 && currentScore >= 15 && freccette == true) {
 			freccette = false;
 			this.gameObject.GetComponent<Animator> ().Play ("FadeFreccette");
 
-		}else if (b > 15 && a >= 5 && freccette == true) {
+		}else if (bestScore > 15 && currentScore >= 5 && freccette == true) {
 			freccette = false;
 			this.gameObject.GetComponent<Animator> ().Play ("FadeFreccette");
 		}

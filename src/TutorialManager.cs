@@ -81,7 +81,7 @@ public class TutorialManager : MonoBehaviour {
 				RotateWithTouch.shouldRotateSX=true;
 				RotateWithTouch.shouldRotateDX=true;
 				freccette=true;
-				tapDX = true;
+				tapSX = true;
 				tapDX = true;
 
 				this.gameObject.GetComponent<Animator>().Play("PersistentFreccette");

@@ -75,7 +75,7 @@ public class BossMovement : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Presumably called as an animation event. It only lowers life; the teleport-off animation is
+	/// Sent by PunchOut when the boss is punched. It only lowers life; the teleport-off animation is
 	/// expected to disable the collider, which Update then reacts to.
 	/// </summary>
 	void hitted(){

@@ -92,8 +92,8 @@ public class DiscoBoss : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Presumably an animation event. At zero life it plays the death animation; otherwise it
-	/// stops, becomes kinematic and plays the hit reaction.
+	/// Sent by PunchOut when the boss is punched. At zero life it plays the death animation;
+	/// otherwise it stops, becomes kinematic and plays the hit reaction.
 	/// </summary>
 	void hitted()
 	{

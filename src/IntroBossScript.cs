@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Intro animations destroy themselves by calling die, probably from the end of their clip.
+/// Intro animations destroy themselves by calling die from the end of their clip.
 /// </summary>
 public class IntroBossScript : MonoBehaviour {
  

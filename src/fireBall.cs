@@ -11,7 +11,7 @@ public class fireBall : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Presumably an animation event. It turns on the hit trigger and detaches the ball so it no
+	/// An animation event. It turns on the hit trigger and detaches the ball so it no
 	/// longer follows the boss.
 	/// </summary>
 	void active(){

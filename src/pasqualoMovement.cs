@@ -23,8 +23,7 @@ public class pasqualoMovement : MonoBehaviour {
 		Vector3 lookPos = Vector3.zero;
 		Vector3 vec = transform.position - lookPos;
 		transform.rotation = Quaternion.LookRotation(Vector3.forward,vec);
-		// The appearance sound plays at spawn; movement waits for go, presumably called from an
-		// animation event.
+		// The appearance sound plays at spawn; movement waits for go, sent by PasqualoManager.
 		AkSoundEngine.PostEvent ("SharkAppears", gameObject);
 	}
 

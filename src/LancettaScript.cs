@@ -33,8 +33,7 @@ public class LancettaScript : MonoBehaviour {
 
 	void OnCollisionEnter2D(Collision2D collision)
 	{
-		bool touched = rouletteS.GetTouched ();
-		if (touched == true) {
+		if (rouletteS.GetTouched ()) {
 			AkSoundEngine.PostEvent ("LancettaWheel", gameObject);
 		}
 		// Each hit kicks the pointer back; the sound plays only while the wheel is being touched.

@@ -82,11 +82,8 @@ public class PasqualoManager : MonoBehaviour
             if (sharks.Count == 0)
                 return;
 
-            int index1 = 0;
-            int index2 = 1;
-
-            GameObject tmp1 = sharks[index1];
-            GameObject tmp2 = sharks[index2];
+            GameObject tmp1 = sharks[0];
+            GameObject tmp2 = sharks[1];
 
             tmp1.SendMessage("go");
             tmp2.SendMessage("go");

@@ -303,8 +303,8 @@ public class CharacterManager : MonoBehaviour {
 			// Index of the centred skin: (position - baseline) / 100, rounded and negated. At
 			// baseline 140 and position -60 this gives index 2.
 			float actualCoord = Mathf.Round ((this.contentP.anchoredPosition.x - this.coordInizialeP) / 100) * -1;
-			// oldCoord == -1 forces a first redraw. Because the index is negated, a real index of
-			// 1 also produces -1 and is redrawn every frame.
+			// oldCoord == -1 forces a first redraw. A drag one slot before the first skin also gives
+			// -1, and is then redrawn every frame.
 			if (this.oldCoord == -1 || this.oldCoord != actualCoord || this.updateSkin) {
 				this.updateSkin = false;
 				this.oldCoord = actualCoord;

@@ -17,7 +17,7 @@ public class HeadphonesSceneScript : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Text blinks: hidden for 1 second, then shown for 0.4 seconds, restarting itself each cycle.
+	/// Text blinks: shown for 1 second, then hidden for 0.4 seconds, restarting itself each cycle.
 	/// </summary>
 	System.Collections.IEnumerator onOff () {
 		yield return new WaitForSeconds(current);

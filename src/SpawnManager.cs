@@ -13,7 +13,7 @@ public class SpawnManager : MonoBehaviour {
 	public float rate;
 	public PatternElement currentPattern;
 	public PatternElement[] allPatterns;
-	public List<List<PatternElement>> prova;
+	public List<List<PatternElement>> patternSlots;
 	public int levelForStage;
 	public GameObject currentEnemyToSpawn;
 	public int spawnIndex;
@@ -42,23 +42,23 @@ public class SpawnManager : MonoBehaviour {
 		gameManager = FindObjectOfType<GameManager>().GetInstance();
 
 		List<PatternElement> listaPattern = Resources.LoadAll("patterns", typeof(PatternElement)).Cast<PatternElement>().ToList();
-		prova = new List<List<PatternElement>>();
+		patternSlots = new List<List<PatternElement>>();
 
-		int a;
+		int slot;
 
 		// Buckets cover stage-based slots 0 to levelForStage*5+1. Slot 0 stays empty and
 		// nextPattern skips it.
 		for (int i = 0; i <= (levelForStage * 5) + 1; i++) 
 		{
-			prova.Add(new List<PatternElement>());
+			patternSlots.Add(new List<PatternElement>());
 
 		}
 		foreach(PatternElement pattern in listaPattern)
 		{
 			// Slot = (stage-1)*levelForStage + levelOrder. For example, with levelForStage 4,
 			// stage 2 level 3 gives 7. An asset outside the range throws here.
-			a = ((pattern.stage - 1) * levelForStage) + pattern.levelOrder;
-			prova[a].Add(pattern);
+			slot = ((pattern.stage - 1) * levelForStage) + pattern.levelOrder;
+			patternSlots[slot].Add(pattern);
 		}
 
 		if (allPatterns.Length > 0)
@@ -84,22 +84,22 @@ public class SpawnManager : MonoBehaviour {
 		}
 
 		// Empty slots are skipped recursively. If every slot is empty, this never ends.
-		if (prova[patternIndex].Count == 0) 
+		if (patternSlots[patternIndex].Count == 0) 
 		{ 
 			loadPattern (nextPattern (), true);
 			return;
 		}
 
-		if (prova [patternIndex].Count > 1) 
+		if (patternSlots [patternIndex].Count > 1) 
 		{
-			if(prova[patternIndex][0].stage == 1)
+			if(patternSlots[patternIndex][0].stage == 1)
 			{
-				if (prova[patternIndex][0].stage == 1 || prova[patternIndex][0].stage == 2 || prova[patternIndex][0].stage == 3) 
+				if (patternSlots[patternIndex][0].stage == 1 || patternSlots[patternIndex][0].stage == 2 || patternSlots[patternIndex][0].stage == 3) 
 				{
 					// Players whose best score is under 40 get hardness-1 variants.
 					if(gameManager.GetBestScore() < 40)
 					{
-						foreach(PatternElement pattern in prova[patternIndex])
+						foreach(PatternElement pattern in patternSlots[patternIndex])
 						{
 							if(pattern.hardnessLevel == 1)
 							{
@@ -110,7 +110,7 @@ public class SpawnManager : MonoBehaviour {
 					}
 					else
 					{
-						foreach(PatternElement pattern in prova[patternIndex])
+						foreach(PatternElement pattern in patternSlots[patternIndex])
 						{
 							if(pattern.hardnessLevel == 2)
 							{
@@ -123,12 +123,12 @@ public class SpawnManager : MonoBehaviour {
 			}
 			else
 			{
-				currentPattern = prova [patternIndex] [UnityEngine.Random.Range (0, prova [patternIndex].Count)];
+				currentPattern = patternSlots [patternIndex] [UnityEngine.Random.Range (0, patternSlots [patternIndex].Count)];
 			}
 		} 
 		else 
 		{
-			currentPattern = prova[patternIndex] [0];
+			currentPattern = patternSlots[patternIndex] [0];
 		}
 
 		gameManager.events.PatternStart(currentPattern);
@@ -286,7 +286,7 @@ public class SpawnManager : MonoBehaviour {
 	{
 		// Wraps around past the highest slot and skips slot 0, so the patterns cycle from 1
 		// onward.
-		patternIndex = (patternIndex + 1) % prova.Count;
+		patternIndex = (patternIndex + 1) % patternSlots.Count;
 		if (patternIndex == 0)
 		{
 			patternIndex = 1;

@@ -289,8 +289,8 @@ public class CharacterManager : MonoBehaviour {
 
 	private float oldCoord = -1;
 	private bool playerSkinMenu = true;
-	private int i;
-	private int k;
+	private int heroIndex;
+	private int carpetIndex;
 	private bool updateSkin;
 
 	/// <summary>
@@ -310,34 +310,34 @@ public class CharacterManager : MonoBehaviour {
 				this.oldCoord = actualCoord;
 
 				// Clamped, so dragging past either end keeps the first or last skin.
-				this.i = Mathf.Clamp (Mathf.RoundToInt ((this.contentP.anchoredPosition.x - this.coordInizialeP) / 100) * -1, 0, this.skinsP.Length - 1);
+				this.heroIndex = Mathf.Clamp (Mathf.RoundToInt ((this.contentP.anchoredPosition.x - this.coordInizialeP) / 100) * -1, 0, this.skinsP.Length - 1);
 
 				if (this.scrollSound) {
 					AkSoundEngine.PostEvent ("Scroll", this.gameObject);
 				}
 
-				this.skinsP [this.i].GetComponentInChildren<Animator> ().SetTrigger ("Selected");
+				this.skinsP [this.heroIndex].GetComponentInChildren<Animator> ().SetTrigger ("Selected");
 				// The focused item moves under the fake parent and is placed at its origin below.
 				// Every other item goes back to the real parent at its 100 * index slot.
-				this.skinsP [this.i].transform.SetParent (this.parentFittizioP);
+				this.skinsP [this.heroIndex].transform.SetParent (this.parentFittizioP);
 
 				for (int i = 0; i < this.skinsP.Length; i++) {
 					// Items are matched by the numeric name given at creation, so renaming them
 					// breaks the highlight.
-					if (this.skinsP [i].name != (string.Empty + this.i)) {
+					if (this.skinsP [i].name != (string.Empty + this.heroIndex)) {
 						this.skinsP [i].GetComponentInChildren<Animator> ().SetTrigger ("Idle");
 						this.skinsP [i].transform.SetParent (this.parentVeroP);
 						this.skinsP [i].GetComponent<RectTransform> ().anchoredPosition = new Vector2 (100 * i, 0);
 					}
 				}
 
-				this.skinsP [this.i].GetComponent<RectTransform> ().anchoredPosition = new Vector2 (0, 0);
+				this.skinsP [this.heroIndex].GetComponent<RectTransform> ().anchoredPosition = new Vector2 (0, 0);
 
-				PlayerSkinElement selected = this.gameManager.GetPlayerSkinArray () [this.i];
+				PlayerSkinElement selected = this.gameManager.GetPlayerSkinArray () [this.heroIndex];
 				PlayerSkinElement current = this.gameManager.GetCurrentPlayerSkinElement ();
 
 				if (PlayerPrefs.GetInt ("skin_" + selected.id + "_locked") == 1) {
-					this.skinsP [this.i].GetComponentInChildren<Image> ().sprite = selected.previewLocked;
+					this.skinsP [this.heroIndex].GetComponentInChildren<Image> ().sprite = selected.previewLocked;
 					this.unlocked.text = string.Empty;
 					this.newSkinText.SetActive(false);
 
@@ -368,7 +368,7 @@ public class CharacterManager : MonoBehaviour {
 						this.tastoVideo.SetActive(true);
 					}
 				} else { // SKIN NON BLOCCATA
-					this.skinsP [this.i].GetComponentInChildren<Image> ().sprite = selected.preview;
+					this.skinsP [this.heroIndex].GetComponentInChildren<Image> ().sprite = selected.preview;
 					// The skin already in use offers Play instead of Select.
 					if (selected.name == current.name) {
 						if (PlayerPrefs.GetInt ("skin_" + selected.id + "_justUnlocked") == 1) { 
@@ -416,28 +416,28 @@ public class CharacterManager : MonoBehaviour {
 				this.updateSkin = false;
 				this.oldCoord = actualCoord;
 				
-				this.k = Mathf.Clamp (Mathf.RoundToInt ((this.contentC.anchoredPosition.x - this.coordInizialeC) / 100) * -1, 0, this.skinsC.Length - 1);
+				this.carpetIndex = Mathf.Clamp (Mathf.RoundToInt ((this.contentC.anchoredPosition.x - this.coordInizialeC) / 100) * -1, 0, this.skinsC.Length - 1);
 				
 				AkSoundEngine.PostEvent ("Scroll", this.gameObject);
 				
-				this.skinsC [this.k].GetComponentInChildren<Animator> ().SetTrigger ("Selected");
-				this.skinsC [this.k].transform.SetParent (this.parentFittizioC);
+				this.skinsC [this.carpetIndex].GetComponentInChildren<Animator> ().SetTrigger ("Selected");
+				this.skinsC [this.carpetIndex].transform.SetParent (this.parentFittizioC);
 				
 				for (int i = 0; i < this.skinsC.Length; i++) {
-					if (this.skinsC [i].name != (string.Empty + this.k)) {
+					if (this.skinsC [i].name != (string.Empty + this.carpetIndex)) {
 						this.skinsC [i].GetComponentInChildren<Animator> ().SetTrigger ("Idle");
 						this.skinsC [i].transform.SetParent (this.parentVeroC);
 						this.skinsC [i].GetComponent<RectTransform> ().anchoredPosition = new Vector2 (100 * i, 0);
 					}
 				}
 				
-				this.skinsC [this.k].GetComponent<RectTransform> ().anchoredPosition = new Vector2 (0, 0);
+				this.skinsC [this.carpetIndex].GetComponent<RectTransform> ().anchoredPosition = new Vector2 (0, 0);
 				
-				CarpetSkinElement selected = this.gameManager.GetCarpetSkinArray () [this.k];
+				CarpetSkinElement selected = this.gameManager.GetCarpetSkinArray () [this.carpetIndex];
 				CarpetSkinElement current = this.gameManager.GetCurrentCarpetSkinElement ();
 				
 				if (PlayerPrefs.GetInt ("carpet_" + selected.id + "_locked") == 1) {
-					this.skinsC [this.k].GetComponentInChildren<Image> ().sprite = selected.previewLocked;
+					this.skinsC [this.carpetIndex].GetComponentInChildren<Image> ().sprite = selected.previewLocked;
 					this.unlocked.text = string.Empty;
 					this.newSkinText.SetActive(false);
 					
@@ -464,7 +464,7 @@ public class CharacterManager : MonoBehaviour {
 						this.tastoVideo.SetActive(true);
 					}
 				} else { // SKIN NON BLOCCATA
-					this.skinsC [this.k].GetComponentInChildren<Image> ().sprite = selected.preview;
+					this.skinsC [this.carpetIndex].GetComponentInChildren<Image> ().sprite = selected.preview;
 					if (selected.name == current.name) {
 						if (PlayerPrefs.GetInt ("carpet_" + selected.id + "_justUnlocked") == 1) { 
 							this.unlocked.text = string.Empty;
@@ -533,11 +533,11 @@ public class CharacterManager : MonoBehaviour {
 
 			// Reuses the last index Update computed for this carousel, restoring its name and
 			// highlight.
-			PlayerSkinElement selected = this.gameManager.GetPlayerSkinArray () [this.i];
+			PlayerSkinElement selected = this.gameManager.GetPlayerSkinArray () [this.heroIndex];
 			foreach(Text i in this.characterNameText) {
 				i.text = selected.name;
 			}
-			this.skinsP [this.i].GetComponentInChildren<Animator> ().SetTrigger ("Selected");
+			this.skinsP [this.heroIndex].GetComponentInChildren<Animator> ().SetTrigger ("Selected");
 		} else {
 			this.maninaCarpet.SetActive(false);
 			this.newCarpet.SetActive(false);
@@ -553,11 +553,11 @@ public class CharacterManager : MonoBehaviour {
 			this.playerContent.SetActive (false);
 			this.carpetContent.SetActive (true);
 			
-			CarpetSkinElement selected = this.gameManager.GetCarpetSkinArray () [this.k];
+			CarpetSkinElement selected = this.gameManager.GetCarpetSkinArray () [this.carpetIndex];
 			foreach(Text i in this.characterNameText) {
 				i.text = selected.name;
 			}
-			this.skinsC [this.k].GetComponentInChildren<Animator> ().SetTrigger ("Selected");
+			this.skinsC [this.carpetIndex].GetComponentInChildren<Animator> ().SetTrigger ("Selected");
 		}
 	}
 
@@ -567,11 +567,11 @@ public class CharacterManager : MonoBehaviour {
 	/// </summary>
 	public void SX () {
 		if (this.playerSkinMenu) {
-			if (this.i != 0) {
+			if (this.heroIndex != 0) {
 				this.contentP.anchoredPosition = new Vector2 ((this.contentP.anchoredPosition.x + 100), this.contentP.anchoredPosition.y);
 			}
 		} else {
-			if (this.k != 0) {
+			if (this.carpetIndex != 0) {
 				this.contentC.anchoredPosition = new Vector2 ((this.contentC.anchoredPosition.x + 100), this.contentC.anchoredPosition.y);
 			}
 		}
@@ -582,11 +582,11 @@ public class CharacterManager : MonoBehaviour {
 	/// </summary>
 	public void DX () {
 		if (this.playerSkinMenu) {
-			if ((this.i+1) < this.skinsP.Length) {
+			if ((this.heroIndex+1) < this.skinsP.Length) {
 				this.contentP.anchoredPosition = new Vector2 ((this.contentP.anchoredPosition.x - 100), this.contentP.anchoredPosition.y);
 			}
 		} else {
-			if ((this.k+1) < this.skinsC.Length) {
+			if ((this.carpetIndex+1) < this.skinsC.Length) {
 				this.contentC.anchoredPosition = new Vector2 ((this.contentC.anchoredPosition.x - 100), this.contentC.anchoredPosition.y);
 			}
 		}
@@ -599,10 +599,10 @@ public class CharacterManager : MonoBehaviour {
 	public void Seleziona () {
 		if (playerSkinMenu) {
 			PlayerSkinElement current = this.gameManager.GetCurrentPlayerSkinElement ();
-			PlayerSkinElement selected = this.gameManager.GetPlayerSkinArray () [this.i];
+			PlayerSkinElement selected = this.gameManager.GetPlayerSkinArray () [this.heroIndex];
 			if (current.name != selected.name && PlayerPrefs.GetInt ("skin_" + selected.id + "_locked") == 0) {
 				AkSoundEngine.PostEvent ("Selection", this.gameObject);
-				this.gameManager.SelectNewPlayerSkin (this.i);
+				this.gameManager.SelectNewPlayerSkin (this.heroIndex);
 				
 				PlayerSkinElement current2 = this.gameManager.GetCurrentPlayerSkinElement ();
 				this.skinButtonMenuSprite.sprite = current2.capoccia;
@@ -620,10 +620,10 @@ public class CharacterManager : MonoBehaviour {
 			}
 		} else {
 			CarpetSkinElement current = this.gameManager.GetCurrentCarpetSkinElement ();
-			CarpetSkinElement selected = this.gameManager.GetCarpetSkinArray () [this.k];
+			CarpetSkinElement selected = this.gameManager.GetCarpetSkinArray () [this.carpetIndex];
 			if (current.name != selected.name && PlayerPrefs.GetInt ("carpet_" + selected.id + "_locked") == 0) {
 				AkSoundEngine.PostEvent ("Selection", this.gameObject);
-				this.gameManager.SelectNewCarpetSkin (this.k);
+				this.gameManager.SelectNewCarpetSkin (this.carpetIndex);
 
 				UpdateSkinEvent ();
 			} else if (current.name == selected.name) {

@@ -137,16 +137,17 @@ public class GameCenter{
         #else
         string best = androidLeaderboard, total = androidLeaderboardTotal;
         #endif
-        Social.LoadScores (best, (UnityEngine.SocialPlatforms.IScore[] scores) => {
+        LoadScore (best, gameManager.UpdateBestScoreFromGC);
+        LoadScore (total, gameManager.UpdateTotalScoreFromGC);
+    }
+
+    // Hands the local player's entry on the board to update.
+    void LoadScore (string id, System.Action<int, System.DateTime> update)
+    {
+        Social.LoadScores (id, (UnityEngine.SocialPlatforms.IScore[] scores) => {
             foreach (UnityEngine.SocialPlatforms.IScore s in scores) {
                 if (s.userID == Social.localUser.id)
-                    gameManager.UpdateBestScoreFromGC ((int)s.value, s.date);
-            }
-        });
-        Social.LoadScores (total, (UnityEngine.SocialPlatforms.IScore[] scores) => {
-            foreach (UnityEngine.SocialPlatforms.IScore s in scores) {
-                if (s.userID == Social.localUser.id)
-                    gameManager.UpdateTotalScoreFromGC ((int)s.value, s.date);
+                    update ((int)s.value, s.date);
             }
         });
     }
